@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DiamondsButton : MonoBehaviour {
+
+	public void OnClick()
+	{
+		// Passing false hides the more-diamonds menu.
+		Level.CurrentLevel.ShowHideMoreDiamondsMenu(false);
+	}
+}

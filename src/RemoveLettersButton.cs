@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class RemoveLettersButton : MonoBehaviour
+{
+    /// <summary>
+    /// Forwards the button click to the level currently in play.
+    /// </summary>
+    public void OnClick()
+    {
+        Level.CurrentLevel.RemoveLetters();
+    }
+}
