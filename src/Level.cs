@@ -74,6 +74,7 @@ public class Level : MonoBehaviour {
     // Use this for initialization
     public void Start() {
         HandleSound();
+        HandleScreenResolution();
         diamondsLabelInitialPosition = DiamondsLabel.transform.localPosition;
         revealsLabelInitialPosition = RevealsLabel.transform.localPosition;
         levelsLabelInitialPosition = LevelLabel.transform.localPosition;
