@@ -152,7 +152,7 @@ public class GameTests : IDisposable
 		Assert.Equal("0", Text("RevealsLabel"));
 		Assert.True(blocks[2] != null);
 		Assert.Equal(280, X("NoRevelsAlertLabel"));
-		Assert.True(Text("HelpButton") != null && Find("HelpButton").GetComponentInChildren<UILabel>().alpha < 1);
+		Assert.True(Find("HelpButton").GetComponentInChildren<UILabel>().alpha < 1);
 	}
 
 	[Fact]

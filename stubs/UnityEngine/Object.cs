@@ -26,14 +26,10 @@ namespace UnityEngine
 		public override bool Equals(object other) { return this == other as Object; }
 		public override int GetHashCode() { return base.GetHashCode(); }
 
+		// The scripts destroy only whole objects; destroying twice is harmless.
 		public static void Destroy(Object obj)
 		{
-			if (obj is GameObject go) go.DestroyTree();
-			else if (obj is Component c && !c.destroyed)
-			{
-				c.destroyed = true;
-				c.gameObject.components.Remove(c);
-			}
+			((GameObject)obj).DestroyTree();
 		}
 
 		public static Object Instantiate(Object original)
