@@ -647,6 +647,9 @@ public class Level : MonoBehaviour {
                 }
             }
 
+            // With every box filled there is no letter to show, and nothing is charged.
+            if (answerBoxSpotToPlace == -1) return;
+
             // The hint targets the letter of Word that belongs in the first empty answer box.
             var letter = new string(Word[answerBoxSpotToPlace], 1);
 
@@ -699,6 +702,15 @@ public class Level : MonoBehaviour {
         ShowHideHelpMenu(true);
         if (Game.CurrentGame.NumDiamonds >= SkipLevelCost) {
             DiscardAllBlocks();
+
+            // Letters in a box they don't belong to go back first, so that each letter of Word
+            // can be placed below.
+            for (int i = 0; i < PlacedLetterButtons.Length; i++) {
+                if (PlacedLetterButtons[i] != null && PlacedLetterButtons[i].GetComponent<LetterButton>().Letter != new string(Word[i], 1)) {
+                    PlacedLetterButtons[i].GetComponent<LetterButton>().LetterSelectedState = LetterButton.LetterButtonState.NotPlaced;
+                    MoveLetterBack(PlacedLetterButtons[i]);
+                }
+            }
 
             int answerBoxSpotToPlace = -1;
             // Each MoveLetter call fills the slot it finds, so the loop walks through every
@@ -758,7 +770,8 @@ public class Level : MonoBehaviour {
         }
 
         // Child 0 is the texture widget added by LoadHiddenImage. It is destroyed so the next
-        // level's image does not stack on top.
+        // level's image does not stack on top, and the material made for it goes too.
+        Destroy(HiddenImageGameObject.transform.GetChild(0).GetComponent<UITexture>().material);
         Destroy(HiddenImageGameObject.transform.GetChild(0).gameObject);
 
         InitLevel();

@@ -18,6 +18,14 @@ public class RateMePluginExample : MonoBehaviour
 		RateMe.setRemindMeDelay( new System.TimeSpan( 0, 0, 0, 30 ) ); // Days, Hours, Minutes, Seconds
 	}
 	
+	void OnDestroy()
+	{
+		// stop listening, so a reloaded scene doesn't leave this component's handlers behind.
+		RateMeListener.OnRateClickedEvent -= OnRateClicked;
+		RateMeListener.OnRemindMeClickedEvent -= OnRemindMeClicked;
+		RateMeListener.OnCancelClickedEvent -= OnCancelClicked;
+	}
+	
 	void OnGUI()
 	{
 		// Immediate-mode button; the prompt opens on the frame it is clicked.

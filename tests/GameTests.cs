@@ -223,6 +223,7 @@ public class GameTests : IDisposable
 		Assert.InRange(left.Count, 9, 11);
 		Assert.All("CAT", c => Assert.Contains(c.ToString(), left));
 		Assert.Equal(225, Game.CurrentGame.NumDiamonds);
+		Tap('T');
 		Click("SkipLevelButton");
 		Engine.Run(1.1f);
 		Assert.Equal(0, Find("BlocksPanel").transform.childCount);

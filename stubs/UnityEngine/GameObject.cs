@@ -70,6 +70,7 @@ namespace UnityEngine
 			if (destroyed) return;
 			foreach (var child in transform.children.ToList()) child.gameObject.DestroyTree();
 			transform.parent = null;
+			components.OfType<MonoBehaviour>().Where(m => m.awoken).ToList().ForEach(m => m.Call("OnDestroy"));
 			destroyed = true;
 			components.ForEach(c => c.destroyed = true);
 			Engine.objects.Remove(this);

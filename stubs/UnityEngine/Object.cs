@@ -26,10 +26,11 @@ namespace UnityEngine
 		public override bool Equals(object other) { return this == other as Object; }
 		public override int GetHashCode() { return base.GetHashCode(); }
 
-		// The scripts destroy only whole objects; destroying twice is harmless.
+		// A game object goes with its children and scripts; destroying twice is harmless.
 		public static void Destroy(Object obj)
 		{
-			((GameObject)obj).DestroyTree();
+			if (obj is GameObject go) go.DestroyTree();
+			else obj.destroyed = true;
 		}
 
 		public static Object Instantiate(Object original)
