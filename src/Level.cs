@@ -451,7 +451,7 @@ public class Level : MonoBehaviour {
     {
         // Raising the depth draws the departing block above its neighbours while it spins away.
         blockButton.transform.Find("Background").gameObject.GetComponent<UISprite>().depth++;
-        ((Spin) blockButton.GetComponent(typeof(Spin))).enabled = true;
+        blockButton.GetComponent<Spin>().enabled = true;
         // Each removed block flies to a randomly chosen exit point, and is destroyed after the
         // one-second tween.
         Vector3 randomExitPosition = BlockExitPoints[random.Next(0, BlockExitPoints.Length)].transform.localPosition;

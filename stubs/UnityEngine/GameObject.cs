@@ -1,5 +1,4 @@
 // Stand-in for Unity's GameObject and Transform: a tree of named objects holding components.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -43,8 +42,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
 
 		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-
-		public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
 
 		// This object first, then its active children, depth first.
 		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's objects, components and behaviours (Unity can't run here).
 // Only what the game's scripts call is here; Engine.cs drives it frame by frame.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -49,7 +48,6 @@ namespace UnityEngine
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 	}
