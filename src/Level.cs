@@ -712,14 +712,11 @@ public class Level : MonoBehaviour {
                 }
             }
 
-            int answerBoxSpotToPlace = -1;
             // Each MoveLetter call fills the slot it finds, so the loop walks through every
             // remaining empty box in order. The last fill triggers CheckWin with skipLevel true.
             for (int i = 0; i < PlacedLetterButtons.Length; i++) {
                 if (PlacedLetterButtons[i] == null) {
-                    answerBoxSpotToPlace = i;
-
-                    var letter = new string(Word[answerBoxSpotToPlace], 1);
+                    var letter = new string(Word[i], 1);
 
                     var letterButton = LetterButtons.FirstOrDefault(lb => lb.GetComponent<LetterButton>().LetterSelectedState == LetterButton.LetterButtonState.NotPlaced && lb.GetComponent<LetterButton>().Letter == letter);
 
