@@ -4,7 +4,7 @@ public class DiamondsButton : MonoBehaviour {
 
 	public void OnClick()
 	{
-		// Passing false hides the more-diamonds menu.
+		// The argument says whether the menu is showing now, so false brings it in.
 		Level.CurrentLevel.ShowHideMoreDiamondsMenu(false);
 	}
 }

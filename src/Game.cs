@@ -44,8 +44,8 @@ public class Game : MonoBehaviour {
 	public void NextLevel()
 	{
 		CurrentLevel++;
-		// Past the last level the end screen is shown, but the save below still indexes Levels
-		// with CurrentLevel.
+		// Past the last level the end screen is shown. It sets CurrentLevel back to 0, so the
+		// save below stores the first level.
 		if (CurrentLevel >= Levels.Count)
 		{
 			Level.CurrentLevel.ShowEndOfGame();
